@@ -209,7 +209,7 @@ sealed class BallActivator : MonoBehaviour
             if (ball.IsInitialized == false && !ball.gameObject.activeSelf) 
             {
                 // Guards the index below against going negative.
-                if (activationPositions.Length < count + activated)
+                if (activationPositions.Length <= count + activated)
                 {
                     Debug.LogWarning("The position you want is beyond array limits");
                     return;

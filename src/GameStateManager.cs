@@ -88,6 +88,10 @@ internal sealed class GameStateManager : MonoBehaviour
     /// </summary>
     void SetToMenu()
     {
+        // Un-paused as on restart, so play from the menu runs after a pause or a game over.
+        BallActivator.Instance.Pause(false);
+        CupActivator.Instance.Pause(false);
+        LevelManager.Instance.Pause(false);
         DisableGameSystems();
         NGUITools.SetActive( PanelGame.gameObject, false );
         NGUITools.SetActive( PanelMenu.gameObject, true );
@@ -99,8 +103,10 @@ internal sealed class GameStateManager : MonoBehaviour
         NGUITools.SetActive(PanelGameOver.gameObject, false);
         NGUITools.SetActive(PanelPause.gameObject, false);
         NGUITools.SetActive(PanelGame.gameObject, true);
-        EnableGameSystems();
+        // The authored ball order is restored before BallActivator's OnEnable reads the drop
+        // positions from it.
         BallActivator.Instance.InitializeOriginalBallList();
+        EnableGameSystems();
         // Lerp down the timescale
         if(timescaleLerpCoroutine != null)
             StopCoroutine(timescaleLerpCoroutine);
