@@ -57,7 +57,7 @@ internal sealed class Player
         switch (words[0])
         {
             case "click":
-                if (typeof(ButtonMethods).GetMethod(Word(1)) == null)
+                if (typeof(ButtonMethods).GetMethod(Word(1), BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
                     throw new FormatException("no button " + Word(1));
                 Scene.Find("UI").SendMessage(Word(1));
                 break;

@@ -58,7 +58,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool isPlaying { get; private set; }
 
         public AnimationState this[string clipName]
         {
@@ -72,13 +71,12 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = true;
             Console.WriteLine("[animation] " + gameObject.name + " plays " + clip.name);
         }
 
+        // Clips are not animated here, so a stopped one has nothing left to do.
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
