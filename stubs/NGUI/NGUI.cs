@@ -31,15 +31,10 @@ public static class NGUITools
 // Reads the project's table Localization.txt: a header "KEY,<language>,..." and a line a key.
 public static class Localization
 {
-    static string current = "English";
     static string[] languages;
     static Dictionary<string, string[]> table;
 
-    public static string language
-    {
-        get { return current; }
-        set { current = value; }
-    }
+    public static string language { get; set; } = "English";
 
     // The key's text in the current language; a key the table lacks gives the key itself.
     public static string Get(string key)
@@ -50,7 +45,7 @@ public static class Localization
             languages = lines[0].Split(',');
             table = lines.Skip(1).Select(line => line.Split(',')).ToDictionary(row => row[0]);
         }
-        int column = Array.IndexOf(languages, current);
+        int column = Array.IndexOf(languages, language);
         return table.TryGetValue(key, out string[] row) && column > 0 && column < row.Length ? row[column] : key;
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         // Set by Application.Quit; the host stops after the frame.
         public static bool QuitRequested { get; internal set; }
@@ -62,7 +62,7 @@ namespace UnityEngine
         internal static void Send(Component component, string methodName, object value)
         {
             Type type = component.GetType();
-            string key = type.FullName + "." + methodName;
+            var key = (type, methodName);
             if (!methods.TryGetValue(key, out MethodInfo method))
             {
                 method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
