@@ -35,6 +35,8 @@ internal sealed class ScoreSystem : MonoBehaviour
             }
 
             GameObject instanceGameObject = new GameObject("ScoreSystem");
+            // AddScore plays this object's audio source, so a new one needs its own.
+            instanceGameObject.AddComponent<AudioSource>();
             instance = instanceGameObject.AddComponent<ScoreSystem>();
             return instance;
         }

@@ -50,9 +50,9 @@ internal sealed class TimescaleLerper : MonoBehaviour
         while (1f - time > 0.01f)
         {
             Time.timeScale = Mathf.Lerp(start, end, time);
-            // Dividing by timeScale turns scaled deltaTime back into real time, so duration stays
-            // in real seconds even while slowed.
-            time += step * Time.deltaTime / Time.timeScale;
+            // Unscaled deltaTime is real time, so duration stays in real seconds even while slowed
+            // or starting from a timescale of zero.
+            time += step * Time.unscaledDeltaTime;
             yield return null;
         }
 

@@ -103,6 +103,11 @@ public class JobTests
         Assert.Equal("active, \"5\"", game.Shown("ScoreLabel"));
         Assert.Equal("active, \"5\"", game.Shown("HighscoreLabel"));
         Assert.Equal(5, PlayerPrefs.GetInt("highscore", 0));
+
+        // With no ScoreSystem in the scene, the one the accessor makes still scores and saves.
+        Engine.Unload();
+        ScoreSystem.Instance.AddScore(7);
+        Assert.Equal(7, PlayerPrefs.GetInt("highscore", 0));
     }
 
     [Fact]

@@ -78,6 +78,7 @@ namespace UnityEngine
         // component of every active object, then each coroutine resumes.
         public static void Frame(float seconds)
         {
+            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;

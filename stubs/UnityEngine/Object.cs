@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -68,6 +69,12 @@ namespace UnityEngine
         {
             var component = new T();
             component.gameObject = this;
+            // The engine's serializer gives a new component empty arrays, never null ones.
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.FieldType.IsArray && field.GetValue(component) == null && (field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                    field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+            }
             components.Add(component);
             if (activeSelf && component is Behaviour behaviour)
                 behaviour.Activate();
