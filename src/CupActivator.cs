@@ -148,7 +148,7 @@ sealed class CupActivator : MonoBehaviour
     }
 
 	// Grab the first yellow on the screen
-    internal CupBehaviour GetFirstYellowEmptyCup()
+    internal CupBehaviour GetFirstYellowCup()
     {
         foreach (GameObject cup in Cups)
         {
@@ -156,7 +156,6 @@ sealed class CupActivator : MonoBehaviour
                 continue;
 
             CupBehaviour cupBehaviour = cup.GetComponent<CupBehaviour>();
-            // Despite the name, emptiness is not checked; the first active yellow cup is returned.
             if (cupBehaviour.CupType == BallBehaviour.ColorTypes.Yellow)
                 return cupBehaviour;
         }

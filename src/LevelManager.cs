@@ -135,9 +135,9 @@ internal sealed class LevelManager : MonoBehaviour
 
     private void ColorACupOnLevels()
     {
-        // Recolours at most one empty yellow cup, and only on the listed levels; without one,
-        // nothing changes.
-        CupBehaviour cup = CupActivator.Instance.GetFirstYellowEmptyCup();
+        // Recolours at most one yellow cup on the screen, and only on the listed levels; without
+        // one, nothing changes.
+        CupBehaviour cup = CupActivator.Instance.GetFirstYellowCup();
 
         if (cup == null)
             return;
