@@ -14,7 +14,7 @@ internal sealed class ScoreSystem : MonoBehaviour
     UILabel[] highscoreLabels;
 
     /// <summary>
-    /// Singleton accesor
+    /// Singleton accessor
     /// </summary>
     internal static ScoreSystem Instance
     {

@@ -10,7 +10,7 @@ internal sealed class TimescaleLerper : MonoBehaviour
     static private TimescaleLerper instance;
 
     /// <summary>
-    /// Singleton accesor
+    /// Singleton accessor
     /// </summary>
     internal static TimescaleLerper Instance
     {
@@ -28,7 +28,7 @@ internal sealed class TimescaleLerper : MonoBehaviour
                 return instance;
             }
 
-            GameObject instanceGameObject = new GameObject("CupActivator");
+            GameObject instanceGameObject = new GameObject("TimescaleLerper");
             instance = instanceGameObject.AddComponent<TimescaleLerper>();
             return instance;
         }
